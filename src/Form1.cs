@@ -74,9 +74,11 @@ namespace RedisSetup
                 // installation.
                 try
                 {
-                    redis = ConnectionMultiplexer.Connect(redisHost);
-                    IDatabase db = redis.GetDatabase();
-                    redisInstalled = true;
+                    using (redis = ConnectionMultiplexer.Connect(redisHost))
+                    {
+                        IDatabase db = redis.GetDatabase();
+                        redisInstalled = true;
+                    }
                 }
                 catch (Exception)
                 {
@@ -107,25 +109,29 @@ namespace RedisSetup
 
             try
             {
-                System.Diagnostics.Process proc = new System.Diagnostics.Process();
-                proc.StartInfo.FileName = "msiexec";
-                // The installer file is resolved against the current working directory.
-                proc.StartInfo.Arguments = string.Format(@" /quiet /i Redis-x64-3.2.100.msi PORT={0} ADD_FIREWALL_RULE=1", redisPortNo);
-                // The "runas" verb asks Windows for elevation before running the installer.
-                proc.StartInfo.Verb = "runas";
-                proc.Start();
-                // Waiting here makes sure the server is installed before the connection test
-                // below.
-                proc.WaitForExit();
+                using (System.Diagnostics.Process proc = new System.Diagnostics.Process())
+                {
+                    proc.StartInfo.FileName = "msiexec";
+                    // The installer file is resolved against the current working directory.
+                    proc.StartInfo.Arguments = string.Format(@" /quiet /i Redis-x64-3.2.100.msi PORT={0} ADD_FIREWALL_RULE=1", redisPortNo);
+                    // The "runas" verb asks Windows for elevation before running the installer.
+                    proc.StartInfo.Verb = "runas";
+                    proc.Start();
+                    // Waiting here makes sure the server is installed before the connection test
+                    // below.
+                    proc.WaitForExit();
+                }
 
                 // For example, port 6380 gives "localhost:6380".
                 redisHost = "localhost:" + redisPortNo.ToString();
-                ConnectionMultiplexer redis = ConnectionMultiplexer.Connect(redisHost);
-                IDatabase db = redis.GetDatabase();
-                string value = "abcdefg";
-                // A set followed by a get proves the new server accepts reads and writes.
-                db.StringSet("testkey", value);
-                string newValue = (string)db.StringGet("testkey");
+                using (ConnectionMultiplexer redis = ConnectionMultiplexer.Connect(redisHost))
+                {
+                    IDatabase db = redis.GetDatabase();
+                    string value = "abcdefg";
+                    // A set followed by a get proves the new server accepts reads and writes.
+                    db.StringSet("testkey", value);
+                    string newValue = (string)db.StringGet("testkey");
+                }
 
                 var redisNewNode = xdoc.Descendants("connectionStrings").Descendants("add")
                     .Where(o => o.Attribute("name").Value == "Tordarix.Redis.Cache").FirstOrDefault();
