@@ -214,7 +214,10 @@ namespace RedisSetup.Tests
 
         private static void Shutdown(int port)
         {
-            Process.Start(new ProcessStartInfo("redis-cli", "-p " + port + " shutdown nosave") { UseShellExecute = false }).WaitForExit();
+            using (Process redisCli = Process.Start(new ProcessStartInfo("redis-cli", "-p " + port + " shutdown nosave") { UseShellExecute = false }))
+            {
+                redisCli.WaitForExit();
+            }
         }
     }
 }
