@@ -68,13 +68,12 @@ namespace RedisSetup
             if (redisNode != null)
             {
                 redisHost = redisNode.Value;
-                ConnectionMultiplexer redis;
 
                 // A successful Connect alone counts as installed; any exception falls through to
                 // installation.
                 try
                 {
-                    using (redis = ConnectionMultiplexer.Connect(redisHost))
+                    using (ConnectionMultiplexer redis = ConnectionMultiplexer.Connect(redisHost))
                     {
                         IDatabase db = redis.GetDatabase();
                         redisInstalled = true;
