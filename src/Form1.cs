@@ -129,7 +129,7 @@ namespace RedisSetup
                     string value = "abcdefg";
                     // A set followed by a get proves the new server accepts reads and writes.
                     db.StringSet("testkey", value);
-                    string newValue = (string)db.StringGet("testkey");
+                    string newValue = db.StringGet("testkey");
                 }
 
                 var redisNewNode = xdoc.Descendants("connectionStrings").Descendants("add")
