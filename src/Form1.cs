@@ -34,10 +34,10 @@ namespace RedisSetup
             string rootPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             DirectoryInfo di = new DirectoryInfo(rootPath);
             DirectoryInfo parentDir = di.Parent;
-            string[] apifolderName = new string[] { "TORDARIX.WEBAPI", "WEBAPI" };
+            string[] apiFolderNames = new string[] { "TORDARIX.WEBAPI", "WEBAPI" };
             DirectoryInfo apiFolder = null;
             if (parentDir != null)
-                apiFolder = parentDir.GetDirectories().Where(o => apifolderName.Contains(o.Name.ToUpper())).FirstOrDefault();
+                apiFolder = parentDir.GetDirectories().Where(o => apiFolderNames.Contains(o.Name.ToUpper())).FirstOrDefault();
 
             // Walks up one ancestor at a time until a folder named TORDARIX.WEBAPI or WEBAPI (any
             // case) is found, stopping at the drive root.
@@ -46,7 +46,7 @@ namespace RedisSetup
                 parentDir = parentDir.Parent;
                 if (parentDir != null)
                     apiFolder = parentDir.GetDirectories()
-                        .Where(o => apifolderName.Contains(o.Name.ToUpper())).FirstOrDefault();
+                        .Where(o => apiFolderNames.Contains(o.Name.ToUpper())).FirstOrDefault();
             }
 
             // With no API folder found, Web.config is expected beside this executable.
